@@ -1,0 +1,10 @@
+namespace Siemens.EvraVik.API.Model.Identity
+{
+    /// <summary>
+    /// Has no members of its own, only the Name and Token from Base.
+    /// </summary>
+    public class AccessPoint : Base
+    {
+    }
+
+}

@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+
+namespace Siemens.EvraVik.API.Model.Identity
+{
+    using Siemens.EvraVik.API.Core.Model;
+
+    using WebApi.Hal;
+    /// <summary>
+    /// Declares no members of its own. Everything comes from Base.
+    /// </summary>
+    public class FloorPointGroup : Base
+    {
+    }
+}

@@ -1,0 +1,50 @@
+using Siemens.EvraVik.API.Model.Monitoring.Resources;
+using WebApi.Hal;
+
+namespace Siemens.EvraVik.API.Model.Monitoring
+{
+    /// <summary>
+    /// Output point; it shares the generic Point type with input, access and floor points.
+    /// </summary>
+    public class OutputPoint : Representation
+    {
+        #region Properties
+        public string Token { get; set; }
+
+        public override string Rel
+        {
+            get { return LinkTemplates.OutputPoint.GetOutputPoints.Rel; }
+        }
+
+        public override string Href
+        {
+            get
+            {
+                return LinkTemplates.OutputPoint.GetOutputPoint.CreateLink(new { id = Token }).Href;
+            }
+        }
+
+        public string Name { get; set; }
+
+
+        public OutputPointOperationMode OperationMode { get; set; }
+
+        #endregion Properties
+
+        #region Methods
+
+        #endregion Methods
+
+        #region Protected Methods
+        /// <summary>
+        /// Status and parent links use the Point type, the same as the other point kinds.
+        /// </summary>
+        protected override void CreateHypermedia()
+        {
+            Links.Add(LinkTemplates.Status.GetStatus.CreateLink(new { id = Token, type = ObjectType.Point }));
+            Links.Add(LinkTemplates.Status.GetAllStatus.CreateLink(new { type = ObjectType.Point }));
+            Links.Add(LinkTemplates.Parent.GetParent.CreateLink(new { id = Token, type = ObjectType.Point }));
+        }
+        #endregion
+    }
+}
