@@ -6,7 +6,6 @@ namespace Siemens.EvraVik.API.Model.Identity
 {
     #region using directives
 
-    using Siemens.EvraVik.API.Core.Model;
 
     using WebApi.Hal;
     #endregion

@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 
 namespace Siemens.EvraVik.API.Model.Identity
 {
-    using Siemens.EvraVik.API.Core.Model;
 
     using WebApi.Hal;
     /// <summary>

@@ -7,7 +7,6 @@ using System.Diagnostics.CodeAnalysis;
 namespace Siemens.EvraVik.API.Model.Identity
 {
     #region using directives
-    using Siemens.EvraVik.API.Core.Model;
 
     using WebApi.Hal;
     #endregion

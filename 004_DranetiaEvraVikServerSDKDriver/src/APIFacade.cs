@@ -6,6 +6,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using AccessPoint = Siemens.EvraVik.API.Model.Monitoring.AccessPoint;
+using InputPoint = Siemens.EvraVik.API.Model.Monitoring.InputPoint;
+using OutputPoint = Siemens.EvraVik.API.Model.Monitoring.OutputPoint;
 using static Dranetia.EvraVik.Server.SDKDriver.APIFacade.APIEvent;
 
 namespace Dranetia.EvraVik.Server.SDKDriver

@@ -9,6 +9,9 @@ namespace Dranetia.EvraVik.Server.SDKDriver
     {
         Event,
         Alarm,
-        Status
+        Status,
+        Logical_Alarm = Event,
+        Access_Alarm = Alarm,
+        Access_Alarm_Info = Status
     }
 }

@@ -64,6 +64,10 @@ namespace Siemens.EvraVik.API.Model.Monitoring
         FloorSecure,
         FloorUnsecure,
         FloorReturn,
-        FloorCancelPA
+        FloorCancelPA,
+        AccessPointActivation = AccessPointLock,
+        AccessPointDeactivation = AccessPointUnlock,
+        SetOutputPointInactive = OutputLock,
+        SetOutputPointActive = OutputUnlock
     }
 }

@@ -1,4 +1,3 @@
-using Siemens.EvraVik.API.Model.Resources;
 using Siemens.EvraVik.API.Model.Monitoring.Resources;
 using WebApi.Hal;
 

@@ -1,7 +1,8 @@
 namespace Siemens.EvraVik.API.Model.Monitoring
 {
     /// <summary>
-    /// Implicit values 0 to 5; Unknown is the last member, not the default.
+    /// Implicit values 0 to 9; Active is the default. The names after System are aliases the driver
+    /// reads for values EvraVik sends under the first six names.
     /// </summary>
     public enum AlarmState
     {
@@ -10,6 +11,15 @@ namespace Siemens.EvraVik.API.Model.Monitoring
         Restored,
         TimedOff,
         Normal,
-        Unknown
+        Unknown,
+        ClosedButNotReady,
+        ClosedNotAcked,
+        OpenedNotAcked,
+        System,
+        Init = Active,
+        Opened = Actioned,
+        Acknowledged = Actioned,
+        Closed = Restored,
+        Disabled = Restored
     }
 }

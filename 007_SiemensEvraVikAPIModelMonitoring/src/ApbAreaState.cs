@@ -1,5 +1,4 @@
 using Siemens.EvraVik.API.Model.Monitoring.Resources;
-using Siemens.EvraVik.API.Model.Resources;
 
 namespace Siemens.EvraVik.API.Model.Monitoring
 {

@@ -1,6 +1,5 @@
 #define CODE_ANALYSIS
 using System;
-using Siemens.EvraVik.API.Model.Resources;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Siemens.EvraVik.API.Model.Monitoring

@@ -2,7 +2,8 @@ namespace Siemens.EvraVik.API.Model.Monitoring
 {
     /// <summary>
     /// Values are positional: InputPoint is 0 and Generic is 17. New members may only be appended
-    /// after Generic, so ACCBus is 18 and the last member is 40.
+    /// after Generic, so ACCBus is 18 and EvravikServiceCommunicationRestored is 37; the names after
+    /// it are aliases of Creation, Modification and Deletion.
     /// </summary>
     public enum MessageSubType
     {
@@ -51,6 +52,9 @@ namespace Siemens.EvraVik.API.Model.Monitoring
         //StateRequest
         Alive,
         EvravikServiceCommunicationLost,
-        EvravikServiceCommunicationRestored
+        EvravikServiceCommunicationRestored,
+        ObjectAdded = Creation,
+        ObjectModified = Modification,
+        ObjectDeleted = Deletion
     }
 }

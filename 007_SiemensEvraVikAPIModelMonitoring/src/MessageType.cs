@@ -2,8 +2,9 @@ namespace Siemens.EvraVik.API.Model.Monitoring
 {
     /// <summary>
     /// Explicit numbers override declaration order: ConfigurationChange 0, Access 1, StateChange 2,
-    /// Alarm 3, Generic 4, Service 5, SubscriptionEvent 6, StateRequest 7. There are no duplicates,
-    /// but moving an assignment would create them.
+    /// Alarm 3, Generic 4, Service 5, SubscriptionEvent 6, StateRequest 7, Audit 8. Action and Status
+    /// are aliases of ConfigurationChange and StateChange; moving an assignment would create other
+    /// duplicates.
     /// </summary>
     public enum MessageType
     {
@@ -14,6 +15,9 @@ namespace Siemens.EvraVik.API.Model.Monitoring
         Alarm,
         Service = 5,
         SubscriptionEvent,
-        StateRequest
+        StateRequest,
+        Audit,
+        Action = ConfigurationChange,
+        Status = StateChange
     }
 }

@@ -2,7 +2,8 @@ namespace Siemens.EvraVik.API.Model.Monitoring
 {
     /// <summary>
     /// Positional values starting at NoState = 0. The comment after NoEntry pins that member at
-    /// 128. Members marked as no longer used keep their slot, so later values do not shift.
+    /// 128. Members marked as no longer used keep their slot, so later values do not shift. The
+    /// names after DigitalAlarmState are aliases of the door states EvraVik reports.
     /// </summary>
     public enum ObjectState
     {
@@ -160,6 +161,38 @@ namespace Siemens.EvraVik.API.Model.Monitoring
         DoorCardExpired,
         DoorTimeScheduleVioloation,
         DoorLeftOpened,
-        DoorBatteryLow
+        DoorBatteryLow,
+        NeverOpenedSinceStart,
+        ClosedTimed,
+        MAN_DisableAccess,
+        AM_SchedDisableAccess,
+        Open,
+        RelockExit,
+        RelockExitLockDown,
+        RelockPin,
+        UnlockExit,
+        RelockExitSetAM,
+        RelockPinLockDown,
+        RelockPinSetAM,
+        UnlockPin,
+        UnlockByIssueCommand,
+        PanicAlarm,
+        PanicAlarmLockDown,
+        UnlockExitPin,
+        RelockButtonLockDown,
+        RelockButtonSetAM,
+        AccessGrantedVisitorChecksComplete,
+        AccessDeniedAntipasssback,
+        AccessDeniedUnknownCard,
+        DoorUnsecured,
+        DoorFaulted,
+        DigitalAlarmState,
+        Closed = DoorClosed,
+        MAN_LockDoor = DoorLocked,
+        MAN_UnlockDoor = DoorUnlocked,
+        AM_TimeSchedLockDoor = DoorSecured,
+        AM_TimeSchedUnlockDoor = DoorFree,
+        BrokenSecurity = DoorForced,
+        DoorOpenToolong = DoorHeld
     }
 }

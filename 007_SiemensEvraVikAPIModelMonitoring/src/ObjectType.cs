@@ -31,6 +31,8 @@ namespace Siemens.EvraVik.API.Model.Monitoring
         Bank,
         Hub,
         ExternalSystem,
-        ExternalSystemPoints
+        ExternalSystemPoints,
+        OutputPoint = Point,
+        AccessPoint = Point
     }
 }

@@ -1,4 +1,3 @@
-using Siemens.EvraVik.API.Model.Resources;
 using System.Collections.Generic;
 using WebApi.Hal;
 

@@ -5,7 +5,7 @@ namespace Siemens.EvraVik.API.Model.Monitoring.Resources
     /// <summary>
     /// Relative management addresses for each resource kind. Every property builds a new Link on
     /// each read, so changing a returned link never changes what later callers get. Placeholders in
-    /// braces, such as {id}, {parentid} and {objectType}, are left for callers to fill in. The
+    /// braces, such as {id}, {parentid} and {type}, are left for callers to fill in. The
     /// nested classes are internal, so only this assembly can use them.
     /// </summary>
     public static class LinkTemplates
@@ -96,14 +96,14 @@ namespace Siemens.EvraVik.API.Model.Monitoring.Resources
         internal static class Status
         {
             /// <summary>
-            /// The query string carries both placeholders, so a caller must fill in {objectType}
+            /// The query string carries both placeholders, so a caller must fill in {type}
             /// and {id}.
             /// </summary>
-            public static Link GetStatus => new Link("Status", "api/management/V1/status/?objectType={objectType}&token={id}", null);
+            public static Link GetStatus => new Link("Status", "api/management/V1/status/?objectType={type}&token={id}", null);
             /// <summary>
             /// Without a token this covers every object of the given type.
             /// </summary>
-            public static Link GetAllStatus => new Link("GetAllStatus", "api/management/V1/status/?objectType={objectType}", null);
+            public static Link GetAllStatus => new Link("GetAllStatus", "api/management/V1/status/?objectType={type}", null);
         }
 
         internal static class Parent
@@ -111,7 +111,7 @@ namespace Siemens.EvraVik.API.Model.Monitoring.Resources
             /// <summary>
             /// Resolves the parent of one object, chosen by type and token.
             /// </summary>
-            public static Link GetParent => new Link("Parent", "api/management/V1/parent/?objectType={objectType}&token={id}", null);
+            public static Link GetParent => new Link("Parent", "api/management/V1/parent/?objectType={type}&token={id}", null);
         }
 
         internal static class Doorset

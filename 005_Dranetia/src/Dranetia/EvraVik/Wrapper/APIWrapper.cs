@@ -15,6 +15,9 @@ using System.Net.Security;
 using System.Text;
 using System.Threading;
 using WebApi.Hal;
+using AccessPoint = Siemens.EvraVik.API.Model.Monitoring.AccessPoint;
+using InputPoint = Siemens.EvraVik.API.Model.Monitoring.InputPoint;
+using OutputPoint = Siemens.EvraVik.API.Model.Monitoring.OutputPoint;
 
 namespace Dranetia.EvraVik.Wrapper
 {
