@@ -51,30 +51,42 @@ namespace Dranetia.AccessControlIPC
         /// </summary>
         private void Serve(HttpListenerContext context)
         {
-            HttpListenerResponse response = context.Response;
+            int status = (int)HttpStatusCode.OK;
+            byte[] bytes = null;
             try
             {
                 string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
                 object result = Call(context.Request.HttpMethod, context.Request.Url.AbsolutePath.Trim('/').ToLowerInvariant(), context.Request.QueryString["id"], body);
                 if (result == null)
                 {
-                    response.StatusCode = (int)HttpStatusCode.NotFound;
-                    return;
+                    status = (int)HttpStatusCode.NotFound;
                 }
-
-                byte[] bytes = result as byte[];
-                response.ContentType = bytes != null ? "application/octet-stream" : "application/json";
-                bytes = bytes ?? Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(result, JsonSettings));
-                response.ContentLength64 = bytes.Length;
-                response.OutputStream.Write(bytes, 0, bytes.Length);
+                else
+                {
+                    bytes = result as byte[] ?? Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(result, JsonSettings));
+                    context.Response.ContentType = result is byte[] ? "application/octet-stream" : "application/json";
+                }
             }
             catch (Exception)
             {
-                response.StatusCode = (int)HttpStatusCode.InternalServerError;
+                status = (int)HttpStatusCode.InternalServerError;
+                bytes = null;
             }
-            finally
+
+            try
             {
-                response.Close();
+                context.Response.StatusCode = status;
+                if (bytes != null)
+                {
+                    context.Response.ContentLength64 = bytes.Length;
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                }
+                context.Response.Close();
+            }
+            catch (Exception)
+            {
+                // Already answered (a POST without a length is refused by the listener itself) or
+                // the client went away.
             }
         }
 
