@@ -36,7 +36,7 @@ namespace Dranetia.EvraVik.Common.Utilities
             public LogItem(LogType logType, string format, params object[] args)
             {
                 LogTypeValue = logType;
-                Message = String.Format(format, args);
+                Message = args == null ? format : String.Format(format, args);
             }
         }
         #endregion
