@@ -49,7 +49,7 @@ namespace Dranetia.EvraVik.Server.IxriVo
             this.iconList = new List<ACSIcon>();
 
             string folder = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + @"\";
-            Image alarmOn = Image.FromFile(folder + @"Resources\alarmON.jpg");
+            Image alarmOn = Image.FromFile((folder + @"Resources\alarmON.jpg").Replace('\\', Path.DirectorySeparatorChar));
             using (var ms1 = new MemoryStream())
             {
                 // Saving in RawFormat keeps the file's own encoding rather than converting to
@@ -60,14 +60,14 @@ namespace Dranetia.EvraVik.Server.IxriVo
                 this.iconList.Add(new ACSIcon() { Id = "AlarmOn", State = ACSAlarmState.Set.ToString(), IconImage = ms1.ToArray() });
             }
 
-            Image alarmOff = Image.FromFile(folder + @"Resources\alarmOFF.jpg");
+            Image alarmOff = Image.FromFile((folder + @"Resources\alarmOFF.jpg").Replace('\\', Path.DirectorySeparatorChar));
             using (var ms2 = new MemoryStream())
             {
                 alarmOff.Save(ms2, alarmOff.RawFormat);
                 this.iconList.Add(new ACSIcon() { Id = "AlarmOff", State = ACSAlarmState.Clear.ToString(), IconImage = ms2.ToArray() });
             }
 
-            Image alarmAck = Image.FromFile(folder + @"Resources\alarmACK.jpg");
+            Image alarmAck = Image.FromFile((folder + @"Resources\alarmACK.jpg").Replace('\\', Path.DirectorySeparatorChar));
             using (var ms3 = new MemoryStream())
             {
                 alarmAck.Save(ms3, alarmAck.RawFormat);
