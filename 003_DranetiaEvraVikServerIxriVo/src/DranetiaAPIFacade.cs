@@ -121,7 +121,12 @@ namespace Dranetia.EvraVik.Server.IxriVo
                     if (result == Results.Value.OK || result == Results.Value.ALREADY_LOGGED_IN)
                     {
                         ConnectedOK = true;
-                        
+                        // The keep-alive starts with the first connection; its own reconnects
+                        // come back here and find it running.
+                        if (KeepAliveThread.ThreadState == ThreadState.Unstarted)
+                        {
+                            KeepAliveThread.Start();
+                        }
                         return result;
                     }
 
@@ -403,12 +408,12 @@ namespace Dranetia.EvraVik.Server.IxriVo
             var events = connection.SearchEvents(source, (ValueType)DateTime.MinValue, (ValueType)DateTime.Now);
 
             // Only events from this integration that match "<EventSourceName>#<alarmId>" and are
-            // already acknowledged are returned. The location and description parameters are not
+            // not yet acknowledged are returned. The location and description parameters are not
             // used in the filter.
             var matchingEvents = events
                 .Where(x => x.SourceDeviceId == _integrationId &&
                     x.GeneratorDeviceId == string.Format("{0}#{1}", EventSourceName, alarmId) &&
-                    x.AckState == Event.AckStates.Acknowledged
+                    x.AckState != Event.AckStates.Acknowledged
                     ).ToList();
             return matchingEvents;
         }
