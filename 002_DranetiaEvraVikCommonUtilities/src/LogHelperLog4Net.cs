@@ -54,6 +54,15 @@ namespace Dranetia.EvraVik.Common.Utilities
         {
             _logger = logger;
             _logToConsole = logToConsole;
+            StartLogging();
+        }
+
+        /// <summary>
+        /// Starts the writing thread unless it runs already, so logging can resume after
+        /// StopLogging.
+        /// </summary>
+        public void StartLogging()
+        {
             // Start the background logger - we don't want to worry about sync/lock
             if (_loggerThread == null)
             {
@@ -169,13 +178,14 @@ namespace Dranetia.EvraVik.Common.Utilities
         }
 
         /// <summary>
-        /// Aborts the thread at once, so messages still in the queue are dropped.
+        /// Gives the thread up to five seconds to write what is queued, then aborts it.
         /// </summary>
         public void StopLogging()
         {
 
             if (_loggerThread != null)
             {
+                SpinWait.SpinUntil(() => { lock (_logQueue) { return _logQueue.Count == 0; } }, 5000);
                 if(_loggerThread.IsAlive)
                     _loggerThread.Abort();
                 _loggerThread = null;

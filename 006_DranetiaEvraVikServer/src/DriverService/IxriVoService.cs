@@ -62,6 +62,8 @@ namespace Dranetia.EvraVik.Server.DriverService
         protected override void OnStop()
         {
             Logger.Debug("Stopping IxriVoService Service");
+            // Ends a start still retrying, so that it does not start everything again.
+            _startThread?.Abort();
             _serviceProcess.Stop();
         }
 

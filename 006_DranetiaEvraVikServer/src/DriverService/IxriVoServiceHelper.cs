@@ -77,6 +77,8 @@ public class IxriVoServiceHelper
         public bool Start()
         {
             var errorOccurred = false;
+            // A failed start stopped the logger with everything else; a retry starts it again.
+            (_logger as LogHelperLog4Net).StartLogging();
             _logger.LogDiagnostic("Starting Worker Thread");
             try
             {
