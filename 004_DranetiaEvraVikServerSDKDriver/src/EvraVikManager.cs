@@ -35,8 +35,9 @@ namespace Dranetia.EvraVik.Server.SDKDriver
         }
 
         /// <summary>
-        /// Settings and logger from later calls are ignored once an instance exists. The null check
-        /// is not locked, so two first calls at once can each build a manager.
+        /// Settings and logger from later calls are ignored while an instance exists, that is until
+        /// it is disposed. The null check is not locked, so two first calls at once can each build
+        /// a manager.
         /// </summary>
         public static EvraVikManager GetInstance(LogHelper logger, ServerSettings serverSettings)
         {
@@ -147,7 +148,8 @@ namespace Dranetia.EvraVik.Server.SDKDriver
                 connection.Value.Disconnect();
             }
             Connections.Clear();
-
+            // A start after this one, such as the service's retry, builds a new manager.
+            Instance = null;
         }
 
     }

@@ -71,8 +71,7 @@ public class IxriVoServiceHelper
         #region Service Starting
         /// <summary>
         /// Returns false on a failed connection or panel start and leaves everything stopped
-        /// through the finally block. An exception is only logged, and the method still falls
-        /// through to return true, so a true result does not by itself prove a full start.
+        /// through the finally block. An exception is logged and fails the start the same way.
         /// </summary>
         public bool Start()
         {
@@ -218,7 +217,7 @@ public class IxriVoServiceHelper
                     Stop();
                 }
             }
-            return true;
+            return !errorOccurred;
         }
 
         /// <summary>
