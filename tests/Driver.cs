@@ -61,8 +61,9 @@ namespace Dranetia.EvraVik.Tests
             {
                 Helper = new IxriVoServiceHelper(log4net.LogManager.GetLogger(typeof(Driver)), false);
                 Started = Helper.Start();
-                // Start does not wait for the message hub, and what is pushed before it connects is lost.
-                Eventually(() => EvraVik == null || !Started || EvraVik.HubConnections > 0);
+                // Start does not wait for the message hub (what is pushed before it connects is
+                // lost) nor for the situations, which the alarm classes register asynchronously.
+                Eventually(() => EvraVik == null || !Started || (EvraVik.HubConnections > 0 && Operator.GetSituations().Count == 3));
             }
         }
 
