@@ -103,6 +103,16 @@ namespace Dranetia.EvraVik.Tests
             return Eventually(() => VxEvents("external/Siemens/" + situation).FirstOrDefault(x => x.GeneratorDeviceId == Connection + "#" + id));
         }
 
+        /// <summary>
+        /// A DranetiaAPIFacade of its own, logged in to this VX server.
+        /// </summary>
+        public Dranetia.EvraVik.Server.IxriVo.DranetiaAPIFacade ConnectFacade()
+        {
+            var facade = new Dranetia.EvraVik.Server.IxriVo.DranetiaAPIFacade(new LogHelper(), x => { }, Path.GetTempPath());
+            facade.InitConnection("127.0.0.1", VxPort, "admin", VxPassword, false, "");
+            return facade;
+        }
+
         public System.Collections.Generic.List<Event> VxEvents(string type) => Operator.SearchEvents(type, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1));
 
         public static string Query(string id) => Uri.EscapeDataString(id);

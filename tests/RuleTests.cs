@@ -127,8 +127,7 @@ namespace Dranetia.EvraVik.Tests
         {
             using (var vx = new Driver(evraVik: false, start: false))
             {
-                var facade = new DranetiaAPIFacade(new LogHelper(), x => { }, Path.GetTempPath());
-                facade.InitConnection("127.0.0.1", vx.VxPort, "admin", Driver.VxPassword, false, "");
+                var facade = vx.ConnectFacade();
                 Assert.False(facade.RegisterSituation("Tamper", "Tamper", ServerSettings.AlarmSeverities.Low, false, false, 0, 0));
 
                 facade.RegisterAccessControlDevice("EvraVik Access Control Service", "127.0.0.1", 9999);
@@ -147,8 +146,7 @@ namespace Dranetia.EvraVik.Tests
         {
             using (var vx = new Driver(evraVik: false, start: false))
             {
-                var facade = new DranetiaAPIFacade(new LogHelper(), x => { }, Path.GetTempPath());
-                facade.InitConnection("127.0.0.1", vx.VxPort, "admin", Driver.VxPassword, false, "");
+                var facade = vx.ConnectFacade();
                 var properties = new List<KeyValuePair<string, string>> { new KeyValuePair<string, string>("Type", "Tamper") };
                 Assert.True(facade.InjectAlarm("c#1", "system/t", new DateTime(1999, 1, 1), properties, new Dictionary<string, string> { { "door", "A1" } }));
                 Assert.True(facade.InjectAlarm("c#2", "system/t", DateTime.Now, properties, new Dictionary<string, string>()));
@@ -167,8 +165,7 @@ namespace Dranetia.EvraVik.Tests
         {
             using (var vx = new Driver(evraVik: false, start: false))
             {
-                var facade = new DranetiaAPIFacade(new LogHelper(), x => { }, Path.GetTempPath());
-                facade.InitConnection("127.0.0.1", vx.VxPort, "admin", Driver.VxPassword, false, "");
+                var facade = vx.ConnectFacade();
                 vx.Operator.DeleteUser(vx.Operator.GetUsers().Single(x => x.Name == "admin"));
                 Assert.True(Driver.Eventually(() => facade.GetDataSources() == null, 8));
 
