@@ -71,10 +71,10 @@ namespace Dranetia.EvraVik.Server.IxriVo
                 }
 
             }
-            catch
+            catch when (StayConnected)
             {
                 // After any exception the loop reconnects and starts again, so the thread keeps
-                // running until StayConnected is cleared.
+                // running until StayConnected is cleared; the abort from Dispose is not caught.
                 Reconnect();
                 KeepAlive();
             }
