@@ -2,8 +2,7 @@ namespace Siemens.EvraVik.API.Model.Monitoring
 {
     /// <summary>
     /// Values are positional: InputPoint is 0 and Generic is 17. New members may only be appended
-    /// after Generic, so ACCBus is 18 and EvravikServiceCommunicationRestored is 37; the names after
-    /// it are aliases of Creation, Modification and Deletion.
+    /// after Generic, so ACCBus is 18 and the last member is 40.
     /// </summary>
     public enum MessageSubType
     {
@@ -53,8 +52,8 @@ namespace Siemens.EvraVik.API.Model.Monitoring
         Alive,
         EvravikServiceCommunicationLost,
         EvravikServiceCommunicationRestored,
-        ObjectAdded = Creation,
-        ObjectModified = Modification,
-        ObjectDeleted = Deletion
+        ObjectAdded,
+        ObjectModified,
+        ObjectDeleted
     }
 }

@@ -478,17 +478,17 @@ namespace EvraVik.StandIn
                     return 404;
                 }
                 _state.AlarmClasses.Remove(alarmClass);
-                subType = MessageSubType.Deletion;
+                subType = MessageSubType.ObjectDeleted;
             }
             else if (alarmClass == null)
             {
                 _state.AlarmClasses.Add(new AlarmClassification { Token = token, Name = name });
-                subType = MessageSubType.Creation;
+                subType = MessageSubType.ObjectAdded;
             }
             else
             {
                 alarmClass.Name = name;
-                subType = MessageSubType.Modification;
+                subType = MessageSubType.ObjectModified;
             }
             Push(new AccessMessage { Type = MessageType.ConfigurationChange, SubType = subType, ObjectType = ObjectType.AlarmClass, ObjectToken = token, Description = "Alarm class " + token });
             return 200;
