@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Threading.Tasks;
 using CPPCli;
 using Dranetia.AccessControlIPC.ACSTypes;
 using Dranetia.EvraVik.Common.Utilities;
@@ -209,6 +210,16 @@ namespace Dranetia.EvraVik.Tests
             Assert.Equal("cam-2", settings.GetCameraList("http://10.0.0.5:9001", "AP1").Single().CameraId);
             Assert.Null(settings.GetCameraList("http://10.0.0.5:9001", "AP2"));
             Assert.Null(settings.GetCameraList("http://10.0.0.6:9001", "AP1"));
+        }
+
+        [Fact]
+        public void CameraLists_AreFoundForTwoAlarmsRaisedTogetherRightAfterStart()
+        {
+            using (var driver = new Driver())
+            {
+                var alarms = new[] { Task.Run(() => driver.RaiseAlarm("Main Entrance In")), Task.Run(() => driver.RaiseAlarm("Main Entrance Out", "2", "Door Held Open")) };
+                Assert.All(alarms, x => Assert.Equal("cam-1", Properties(x.Result)["data_source_id"]));
+            }
         }
 
         [Fact]

@@ -67,7 +67,7 @@ namespace Dranetia.EvraVik.Common.Utilities
             if (_cameraDictionary == null)
             {
                 // Pre-load the dictionary
-                _cameraDictionary = new Dictionary<string, List<DranetiaCamera>>();
+                Dictionary<string, List<DranetiaCamera>> cameraDictionary = new Dictionary<string, List<DranetiaCamera>>();
                 foreach (EvraVikSystemSettings systemSetting in EvraVikSystems)
                 {
                     if (systemSetting.CameraLinks != null)
@@ -75,17 +75,18 @@ namespace Dranetia.EvraVik.Common.Utilities
                         foreach (CameraLink acpSettings in systemSetting.CameraLinks)
                         {
                             string key = string.Format("{0}:{1}", systemSetting.IPHost, acpSettings.ACPId);
-                            _cameraDictionary[key] = new List<DranetiaCamera>();
+                            cameraDictionary[key] = new List<DranetiaCamera>();
                             if (acpSettings.Cameras != null)
                             {
                                 foreach (DranetiaCamera camSettings in acpSettings.Cameras)
                                 {
-                                    _cameraDictionary[key].Add(camSettings);
+                                    cameraDictionary[key].Add(camSettings);
                                 }
                             }
                         }
                     }
                 }
+                _cameraDictionary = cameraDictionary;
             }
 
             string systemKey = string.Format("{0}:{1}", (connectionString.Split(':')[0] + ":" + connectionString.Split(':')[1]), terminalID);
