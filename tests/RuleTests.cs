@@ -4,10 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Reflection;
 using System.Threading.Tasks;
 using CPPCli;
 using Dranetia.AccessControlIPC.ACSTypes;
 using Dranetia.EvraVik.Common.Utilities;
+using Dranetia.EvraVik.Server.DriverService;
 using Dranetia.EvraVik.Server.IxriVo;
 using Dranetia.EvraVik.Wrapper;
 using Newtonsoft.Json;
@@ -162,17 +164,20 @@ namespace Dranetia.EvraVik.Tests
         }
 
         [Fact]
-        public void VxKeepAlive_ReconnectsAfterTheSessionIsDropped()
+        public void VxKeepAlive_ReconnectsAfterTheSessionIsDroppedAndHearsVxEventsAgain()
         {
-            using (var vx = new Driver(evraVik: false, start: false))
+            using (var driver = new Driver())
             {
-                var facade = vx.ConnectFacade();
-                vx.Operator.DeleteUser(vx.Operator.GetUsers().Single(x => x.Name == "admin"));
+                var facade = (DranetiaAPIFacade)typeof(IxriVoServiceHelper).GetField("_dranetiaSystem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(driver.Helper);
+                driver.Operator.DeleteUser(driver.Operator.GetUsers().Single(x => x.Name == "admin"));
                 Assert.True(Driver.Eventually(() => facade.GetDataSources() == null, 8));
 
-                vx.Operator.AddUser(new NewUser { Name = "admin", Password = Driver.VxPassword });
+                driver.Operator.AddUser(new NewUser { Name = "admin", Password = Driver.VxPassword });
                 Assert.NotNull(Driver.Eventually(() => facade.GetDataSources(), 8));
-                facade.Dispose();
+                Event vxEvent = driver.RaiseAlarm("Main Entrance In");
+                vxEvent.Acknowledge();
+                string route = "alarms?id=" + Driver.Query(vxEvent.GeneratorDeviceId);
+                Assert.True(Driver.Eventually(() => JsonConvert.DeserializeObject<ACSAlarm>(Send(driver, HttpMethod.Get, route)).State == ACSAlarmState.Acknowledged));
             }
         }
 

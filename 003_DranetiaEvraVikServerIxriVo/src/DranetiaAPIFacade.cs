@@ -86,6 +86,11 @@ namespace Dranetia.EvraVik.Server.IxriVo
             // a connection already exists.
             connection = null;
             InitConnection(_server, _port, _user, _pass, _useSSL, _licenseKey);
+            // The new session hears VX events as the first one did.
+            if (connection != null)
+            {
+                InitEventListening();
+            }
         }
         public Results.Value InitConnection(string server, int port, string user, string pass, bool useSSL, string licenseKey)
         {

@@ -61,6 +61,8 @@ namespace CPPCli
         /// </summary>
         public string LicenseKey { get; }
 
+        internal string UserId => _userId;
+
         public Results.Value Login(string user, string pass)
         {
             if (_userId != null)

@@ -121,10 +121,14 @@ namespace CPPCli
             }
         }
 
+        /// <summary>
+        /// Deleting an account ends its sessions: they hear of no more events.
+        /// </summary>
         internal Results.Value DeleteUser(string id)
         {
             lock (this)
             {
+                _sessions.RemoveAll(x => x.UserId == id);
                 return _users.RemoveAll(x => x.Id == id) > 0 ? Results.Value.OK : Results.Value.FAIL;
             }
         }
