@@ -37,6 +37,9 @@ namespace Dranetia.EvraVik.Tests
 
                 Assert.True(wrapper.AddPersonnel(DemoData.GetDemoCardholder()));
                 string token = wrapper.GetAllPersonnel().Single(x => x.LastName == "Demo").Token;
+                Assert.Equal(new[] { "1" }, wrapper.GetAllPersonnel(count: 1).Select(x => x.Token));
+                Assert.Equal(new[] { "2" }, wrapper.GetAllPersonnel(1, lastID: 2).Select(x => x.Token));
+                Assert.Equal(new[] { "AP1" }, wrapper.GetAllAccessPoints(count: 1).Select(x => x.Token));
                 Assert.True(wrapper.UpdatePersonnel(token, DemoData.GetDemoCardholderToUpdate()));
                 Assert.Equal("John", wrapper.GetPersonnel(token).FirstName);
                 Assert.Equal(new byte[] { 0xFF, 0xD8 }, wrapper.GetPersonnelPhoto("1").Take(2));

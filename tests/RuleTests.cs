@@ -12,6 +12,7 @@ using Dranetia.EvraVik.Common.Utilities;
 using Dranetia.EvraVik.Server.DriverService;
 using Dranetia.EvraVik.Server.IxriVo;
 using Dranetia.EvraVik.Wrapper;
+using EvraVik.StandIn;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -197,6 +198,24 @@ namespace Dranetia.EvraVik.Tests
                 Assert.True(wrapper.Connect("http://127.0.0.1", hr, mg, "evravik", "EvraVik#1"));
                 Assert.Equal("Error has occured while performing AccessPointLock.", Assert.Throws<Exception>(() => wrapper.AccessPointLock("AP9")).Message);
                 Assert.False(wrapper.IsConnected());
+            }
+        }
+
+        [Fact]
+        public void APIWrapper_KeepsItsSessionForAMissingAlarmClassAndLogsInAgainWhenItsSessionEnds()
+        {
+            using (var evraVik = new Driver(start: false))
+            {
+                var wrapper = new APIWrapper();
+                Assert.True(wrapper.Connect("http://127.0.0.1", evraVik.HrPort.ToString(), evraVik.MgPort.ToString(), "evravik", "EvraVik#1"));
+                Assert.Throws<NullReferenceException>(() => wrapper.GetAlarmClassification("99"));
+                Assert.True(wrapper.IsConnected());
+
+                // The server forgets every session, as a restarted one does: both APIs answer 401.
+                ((HashSet<string>)typeof(EvraVikServer).GetField("_sessions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(evraVik.EvraVik)).Clear();
+                Assert.Equal(2, wrapper.GetAllPersonnel().Count);
+                Assert.Equal(3, wrapper.GetAllAlarmClassifications().Count);
+                Assert.True(wrapper.IsConnected());
             }
         }
 

@@ -230,7 +230,7 @@ namespace EvraVik.StandIn
 
                 // HR API
                 case "GET api/v1/hr/accesspoints":
-                    body = new RepresentationBase<AccessPoint>(_state.AccessPoints, _state.AccessPoints.Count);
+                    body = new RepresentationBase<AccessPoint>(Page(_state.AccessPoints, query), _state.AccessPoints.Count);
                     return 200;
                 case "GET api/v1/hr/cardholders":
                     return Cardholder(query, out body);
@@ -322,8 +322,17 @@ namespace EvraVik.StandIn
                 Cardholder cardholder = _state.Cardholders.FirstOrDefault(x => x.Token == query["id"]);
                 return cardholder == null ? UnknownCardholder(query["id"], out body) : Found(cardholder, out body);
             }
-            body = new RepresentationBase<Cardholder>(_state.Cardholders, _state.Cardholders.Count);
+            body = new RepresentationBase<Cardholder>(Page(_state.Cardholders, query), _state.Cardholders.Count);
             return 200;
+        }
+
+        /// <summary>
+        /// The HR API's lists are paged: the records from startIndex up to, not including, endIndex.
+        /// </summary>
+        private static List<T> Page<T>(List<T> records, System.Collections.Specialized.NameValueCollection query)
+        {
+            int start = int.Parse(query["startIndex"] ?? "0");
+            return records.Skip(start).Take(int.Parse(query["endIndex"] ?? int.MaxValue.ToString()) - start).ToList();
         }
 
         private static int UnknownCardholder(string id, out object body)

@@ -100,7 +100,7 @@ namespace Dranetia.EvraVik.Wrapper
 
         public bool Connect(string URL, string HRPort, string MGPort, string Username, string Password)
         {
-            ServicePointManager.ServerCertificateValidationCallback += (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, SslPolicyErrors sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None || this.IsServerRequest(sender);
+            ServicePointManager.ServerCertificateValidationCallback = (object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, SslPolicyErrors sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
             this.EvraVikURL = URL;
             this.EvraVikHRPort = HRPort;
             this.EvraVikMGPort = MGPort;
@@ -281,7 +281,7 @@ namespace Dranetia.EvraVik.Wrapper
                 catch (Exception exception2)
                 {
                     APIWrapper.log.Error("Failed to authenticate with the system.", exception2);
-                    this.HRisConnected = false;
+                    this.MGisConnected = false;
                 }
             }
             if (this.HRisConnected)
@@ -330,13 +330,6 @@ namespace Dranetia.EvraVik.Wrapper
                 }
             }
             return this.IsConnected();
-        }
-
-        private bool IsServerRequest(object sender)
-        {
-            HttpWebRequest request = sender as HttpWebRequest;
-            Uri serverUri;
-            return request != null && Uri.TryCreate(this.EvraVikURL, UriKind.Absolute, out serverUri) && string.Equals(request.RequestUri.Host, serverUri.Host, StringComparison.OrdinalIgnoreCase);
         }
 
         public bool IsConnected()
@@ -422,7 +415,6 @@ namespace Dranetia.EvraVik.Wrapper
                 if (hRClient.StatusCode == HttpStatusCode.OK)
                 {
                     APIWrapper.log.Info("Successfully disconnected from HR API.");
-                    this.HRisConnected = false;
                     flag = true;
                 }
                 else
@@ -437,6 +429,7 @@ namespace Dranetia.EvraVik.Wrapper
                 flag = true;
             }
             this.HRClient = new HttpClient();
+            this.HRisConnected = false;
             if (this.KeepAliveThread.IsAlive)
             {
                 this.KeepAliveThread.Abort();
@@ -462,16 +455,13 @@ namespace Dranetia.EvraVik.Wrapper
                 httpResponseMessage = this.MGClient.DeleteAsync(string.Concat(this.MGURL, "/api/management/v1/authentication/logout")).Result;
                 if (httpResponseMessage.IsSuccessStatusCode)
                 {
-                    this.MGClient = new HttpClient();
                     APIWrapper.log.Info("Successfully disconnected from Management API.");
-                    this.MGisConnected = false;
                     flag = true;
                 }
                 else
                 {
                     APIWrapper.log.Error("Failed to disconnect from Management API.");
                     flag = true;
-                    this.MGisConnected = false;
                 }
             }
             catch (AggregateException)
@@ -479,6 +469,8 @@ namespace Dranetia.EvraVik.Wrapper
                 APIWrapper.log.Error("Connection has been closed by the host.");
                 flag = true;
             }
+            this.MGClient = new HttpClient();
+            this.MGisConnected = false;
             if (this.hubConnectionActive)
             {
                 this.hubConnection.Stop();
@@ -506,7 +498,7 @@ namespace Dranetia.EvraVik.Wrapper
         public List<Cardholder> GetAllPersonnel(int startID = 0, int lastID = 2147483647, int count = 2147483647)
         {
             List<Cardholder> cardholders = new List<Cardholder>();
-            HttpResponseMessage hRClient = this.HRClient.GetAsync(string.Concat(this.HRURL, string.Concat("/api/v1/hr/Cardholders?searchString=&appId=Cardholders&fields=FirstName,LastName,EmployeeNumber,StartDate,EndDate,PrimaryWorkgroupName,BaseCardNumber,LastUpdatedDateTime,Reference&sortingOrder={\"FieldName\":\"LastName\",\"Value\":\"\",\"SortingOrder\":0}&filterExpression={ 'Identifier': '','LogicalOperator': 0, 'FilterExpressions': [ { 'Identifier': '', 'LogicalOperator':0, 'IsNegated': false } ], 'ConditionExpressions': [ { 'FieldName': 'FirstName', 'Value': '', 'ConditionalOperator': 2 }, ], 'IsNegated': false, }", string.Format("&startIndex={0}&endIndex={1}", startID, (lastID == 2147483647 ? lastID : (count == 2147483647 ? count : startID + count)))))).Result;
+            HttpResponseMessage hRClient = this.HRClient.GetAsync(string.Concat(this.HRURL, string.Concat("/api/v1/hr/Cardholders?searchString=&appId=Cardholders&fields=FirstName,LastName,EmployeeNumber,StartDate,EndDate,PrimaryWorkgroupName,BaseCardNumber,LastUpdatedDateTime,Reference&sortingOrder={\"FieldName\":\"LastName\",\"Value\":\"\",\"SortingOrder\":0}&filterExpression={ 'Identifier': '','LogicalOperator': 0, 'FilterExpressions': [ { 'Identifier': '', 'LogicalOperator':0, 'IsNegated': false } ], 'ConditionExpressions': [ { 'FieldName': 'FirstName', 'Value': '', 'ConditionalOperator': 2 }, ], 'IsNegated': false, }", string.Format("&startIndex={0}&endIndex={1}", startID, (lastID != 2147483647 ? lastID : (count == 2147483647 ? count : startID + count)))))).Result;
             this.LogResponse(hRClient.Content.ReadAsStringAsync().Result);
             if (!hRClient.IsSuccessStatusCode)
             {
@@ -515,12 +507,13 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing GetAllPersonnel.");
                 }
+                this.HRDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
                     throw new Exception("Authentication error has occured while attempting to authenticate to HR API.");
                 }
-                hRClient = this.HRClient.GetAsync(string.Concat(this.HRURL, string.Concat("/api/v1/hr/Cardholders?searchString=&appId=Cardholders&fields=FirstName,LastName,EmployeeNumber,StartDate,EndDate,PrimaryWorkgroupName,BaseCardNumber,LastUpdatedDateTime,Reference&sortingOrder={\"FieldName\":\"LastName\",\"Value\":\"\",\"SortingOrder\":0}&filterExpression={ 'Identifier': '','LogicalOperator': 0, 'FilterExpressions': [ { 'Identifier': '', 'LogicalOperator':0, 'IsNegated': false } ], 'ConditionExpressions': [ { 'FieldName': 'FirstName', 'Value': '', 'ConditionalOperator': 2 }, ], 'IsNegated': false, }", string.Format("&startIndex={0}&endIndex={1}", startID, (lastID == 2147483647 ? lastID : (count == 2147483647 ? count : startID + count)))))).Result;
+                hRClient = this.HRClient.GetAsync(string.Concat(this.HRURL, string.Concat("/api/v1/hr/Cardholders?searchString=&appId=Cardholders&fields=FirstName,LastName,EmployeeNumber,StartDate,EndDate,PrimaryWorkgroupName,BaseCardNumber,LastUpdatedDateTime,Reference&sortingOrder={\"FieldName\":\"LastName\",\"Value\":\"\",\"SortingOrder\":0}&filterExpression={ 'Identifier': '','LogicalOperator': 0, 'FilterExpressions': [ { 'Identifier': '', 'LogicalOperator':0, 'IsNegated': false } ], 'ConditionExpressions': [ { 'FieldName': 'FirstName', 'Value': '', 'ConditionalOperator': 2 }, ], 'IsNegated': false, }", string.Format("&startIndex={0}&endIndex={1}", startID, (lastID != 2147483647 ? lastID : (count == 2147483647 ? count : startID + count)))))).Result;
                 this.LogResponse(hRClient.Content.ReadAsStringAsync().Result);
                 if (!hRClient.IsSuccessStatusCode)
                 {
@@ -551,6 +544,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new NullReferenceException(string.Concat("Personnel not found with UID: ", UID));
                 }
+                this.HRDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -593,7 +587,6 @@ namespace Dranetia.EvraVik.Wrapper
             cardholder.NonPartitionWorkGroups = (nonPartitionWorkGroups != null ? nonPartitionWorkGroups.ToList<WorkGroup>() : null);
             HttpResponseMessage hRClient = this.HRClient.PutAsJsonAsync(string.Concat(this.HRURL, $"/api/v1/hr/cardholders?id={UID}"), personnel).Result;
             this.LogResponse(hRClient.Content.ReadAsStringAsync().Result);
-            bool isSuccessStatusCode = hRClient.IsSuccessStatusCode;
             if (!hRClient.IsSuccessStatusCode)
             {
                 if (hRClient.StatusCode != HttpStatusCode.Unauthorized)
@@ -601,6 +594,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing UpdatePersonnel.");
                 }
+                this.HRDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -614,18 +608,16 @@ namespace Dranetia.EvraVik.Wrapper
                     throw new Exception("Error has occured while performing UpdatePersonnel.");
                 }
             }
-            return isSuccessStatusCode;
+            return hRClient.IsSuccessStatusCode;
         }
 
         public bool DeletePersonnel(string UID)
         {
-            bool isSuccessStatusCode;
             try
             {
                 if (this.GetPersonnel(UID) != null)
                 {
                     HttpResponseMessage hRClient = this.HRClient.DeleteAsync(string.Concat(this.HRURL, $"/api/v1/hr/cardholders?id={UID}")).Result;
-                    isSuccessStatusCode = hRClient.IsSuccessStatusCode;
                     if (!hRClient.IsSuccessStatusCode)
                     {
                         if (hRClient.StatusCode != HttpStatusCode.Unauthorized)
@@ -633,6 +625,7 @@ namespace Dranetia.EvraVik.Wrapper
                             this.Disconnect();
                             throw new Exception(string.Concat("Error has occured while performing DeletePersonnel with UID: ", UID));
                         }
+                        this.HRDisconnect();
                         if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                         {
                             this.Disconnect();
@@ -645,7 +638,7 @@ namespace Dranetia.EvraVik.Wrapper
                             throw new Exception(string.Concat("Error has occured while performing DeletePersonnel with UID: ", UID));
                         }
                     }
-                    return isSuccessStatusCode;
+                    return hRClient.IsSuccessStatusCode;
                 }
                 return true;
             }
@@ -658,7 +651,6 @@ namespace Dranetia.EvraVik.Wrapper
         public bool AddPersonnel(Cardholder credentialHolder)
         {
             HttpResponseMessage hRClient = this.HRClient.PostAsJsonAsync(string.Concat(this.HRURL, "/api/v1/hr/cardholders"), credentialHolder).Result;
-            bool isSuccessStatusCode = hRClient.IsSuccessStatusCode;
             if (!hRClient.IsSuccessStatusCode)
             {
                 if (hRClient.StatusCode != HttpStatusCode.Unauthorized)
@@ -666,6 +658,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing AddPersonnel.");
                 }
+                this.HRDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -678,7 +671,7 @@ namespace Dranetia.EvraVik.Wrapper
                     throw new Exception("Error has occured while performing AddPersonnel.");
                 }
             }
-            return isSuccessStatusCode;
+            return hRClient.IsSuccessStatusCode;
         }
 
         public byte[] GetPersonnelPhoto(string UID)
@@ -694,6 +687,7 @@ namespace Dranetia.EvraVik.Wrapper
                         this.Disconnect();
                         throw new Exception("Error has occured while performing GetPersonnelPhoto.");
                     }
+                    this.HRDisconnect();
                     if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                     {
                         this.Disconnect();
@@ -715,7 +709,7 @@ namespace Dranetia.EvraVik.Wrapper
         {
             List<AccessPoint> accessPoints = new List<AccessPoint>();
             string searchString = Uri.EscapeDataString(SearchString ?? "");
-            HttpResponseMessage hRClient = this.HRClient.GetAsync(this.HRURL + $"/api/V1/hr/AccessPoints?startIndex={startID}&endIndex={(lastID == 2147483647 ? lastID : (count == 2147483647 ? count : startID + count))}&searchString={searchString}").Result;
+            HttpResponseMessage hRClient = this.HRClient.GetAsync(this.HRURL + $"/api/V1/hr/AccessPoints?startIndex={startID}&endIndex={(lastID != 2147483647 ? lastID : (count == 2147483647 ? count : startID + count))}&searchString={searchString}").Result;
             this.LogResponse(hRClient.Content.ReadAsStringAsync().Result);
             if (!hRClient.IsSuccessStatusCode)
             {
@@ -724,12 +718,13 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing GetAllAccessPoints.");
                 }
+                this.HRDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
                     throw new Exception("Authentication error has occured while attempting to authenticate to HR API.");
                 }
-                hRClient = this.HRClient.GetAsync(this.HRURL + $"/api/V1/hr/AccessPoints?startIndex={startID}&endIndex={(lastID == 2147483647 ? lastID : (count == 2147483647 ? count : startID + count))}&searchString={searchString}").Result;
+                hRClient = this.HRClient.GetAsync(this.HRURL + $"/api/V1/hr/AccessPoints?startIndex={startID}&endIndex={(lastID != 2147483647 ? lastID : (count == 2147483647 ? count : startID + count))}&searchString={searchString}").Result;
                 this.LogResponse(hRClient.Content.ReadAsStringAsync().Result);
                 if (!hRClient.IsSuccessStatusCode)
                 {
@@ -760,6 +755,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new NullReferenceException(string.Format("Access Point with UID: {0} was not found or operator does not have rights to retrieve Access Points.", UID));
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -803,6 +799,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing AccessPointLock.");
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -840,6 +837,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing AccessPointUnlock.");
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -887,6 +885,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing GetAllAlarmMessages.");
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -923,6 +922,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new NullReferenceException(string.Format("Alarm Message with UID: {0} was not found or operator does not have rights to retrieve Alarm Messages.", UID));
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -965,6 +965,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing AlarmMessageAction.");
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -997,6 +998,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing GetAllInputPoints.");
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -1033,6 +1035,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new NullReferenceException(string.Format("Input Point with UID: {0} was not found or operator does not have rights to retrieve Input Points.", UID));
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -1077,6 +1080,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing GetAllOutputPoints.");
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -1113,6 +1117,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new NullReferenceException(string.Format("Output Point with UID: {0} was not found or operator does not have rights to retrieve Output Points.", UID));
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -1156,6 +1161,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing OutputPointLock.");
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -1193,6 +1199,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing OutputPointUnlock.");
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -1230,6 +1237,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing GetState.");
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -1263,6 +1271,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing GetAllAlarmClassifications.");
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -1295,9 +1304,9 @@ namespace Dranetia.EvraVik.Wrapper
                         this.Disconnect();
                         throw new Exception($"Error has occured while performing GetAlarmClassification with UID: {UID}");
                     }
-                    this.Disconnect();
                     throw new NullReferenceException(string.Format("Alarm Classification with UID: {0} was not found or operator does not have rights to retrieve Alarm Classifications.", UID));
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -1312,7 +1321,6 @@ namespace Dranetia.EvraVik.Wrapper
                         this.Disconnect();
                         throw new Exception($"Error has occured while performing GetAlarmClassification with UID: {UID}");
                     }
-                    this.Disconnect();
                     throw new NullReferenceException(string.Format("Alarm Classification with UID: {0} was not found or operator does not have rights to retrieve Alarm Classifications.", UID));
                 }
             }
@@ -1337,6 +1345,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing GetAllDoorSets.");
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -1369,6 +1378,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new Exception("Error has occured while performing GetAllInterfaces.");
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
@@ -1405,6 +1415,7 @@ namespace Dranetia.EvraVik.Wrapper
                     this.Disconnect();
                     throw new NullReferenceException(string.Format("Interface with UID: {0} was not found or operator does not have rights to retrieve Interfaces.", UID));
                 }
+                this.MGDisconnect();
                 if (!this.Connect(this.EvraVikURL, this.EvraVikHRPort, this.EvraVikMGPort, this.EvraVikUsername, this.EvraVikPassword))
                 {
                     this.Disconnect();
