@@ -159,8 +159,9 @@ namespace Dranetia.EvraVik.Tests
                 driver.StandIn("point?token=OP1&state=DoorUnlocked");
                 Assert.NotNull(Driver.Eventually(() => driver.VxEvents("system/access_door_unlocked").FirstOrDefault()));
                 driver.StandIn("point?token=OP1&state=DoorForced");
-                Event forced = Driver.Eventually(() => driver.VxEvents("system/access_door_forced").FirstOrDefault());
-                Assert.Contains(new System.Collections.Generic.KeyValuePair<string, string>("access_point_id", driver.Connection + "#AP1"), forced.Properties);
+                // Both readers of door 1 share its latch OP1.
+                Assert.True(Driver.Eventually(() => driver.VxEvents("system/access_door_forced").Count == 2));
+                Assert.Equal(new[] { "#AP1", "#AP2" }.Select(x => driver.Connection + x), driver.VxEvents("system/access_door_forced").Select(x => x.Properties.Single(p => p.Key == "access_point_id").Value).OrderBy(x => x));
             }
         }
 

@@ -3,6 +3,7 @@ using Dranetia.EvraVik.Wrapper;
 using Siemens.EvraVik.API.Model.Identity;
 using Siemens.EvraVik.API.Model.Monitoring;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -45,8 +46,8 @@ namespace Dranetia.EvraVik.Server.SDKDriver
         private Dictionary<string, string> InputtNames = new Dictionary<string, string>();
         private Dictionary<string, string> ReaderNames = new Dictionary<string, string>();
         private Dictionary<int, DoorSet> DoorSets = new Dictionary<int, DoorSet>();
-        private readonly Dictionary<string, string> _credentialpersonIDMapping = new Dictionary<string, string>();
-        private readonly Dictionary<string, Cardholder> _acUserCache = new Dictionary<string, Cardholder>();
+        private readonly ConcurrentDictionary<string, string> _credentialpersonIDMapping = new ConcurrentDictionary<string, string>();
+        private readonly ConcurrentDictionary<string, Cardholder> _acUserCache = new ConcurrentDictionary<string, Cardholder>();
 
         //mapping global sdk database for the accesspoints
         private readonly Dictionary<string, string> _accessPointOutputIDMapping = new Dictionary<string, string>();
@@ -88,7 +89,7 @@ namespace Dranetia.EvraVik.Server.SDKDriver
                 AEEvent.Location = e.Location;
                 AEEvent.Priority = e.Priority;
 
-                AEEvent.TimeUTC = DateTime.Now;
+                AEEvent.TimeUTC = ToUTC(e.TimestampACSLocal, _timeZoneID);
                 AEEvent.EventSourceName = getConnectionString();
 
                 onEventNotifier(this, AEEvent);
@@ -129,8 +130,12 @@ namespace Dranetia.EvraVik.Server.SDKDriver
             {
                 Cardholder acUser = GetAccessControlUser(userId);
                 // The entry is stored under the returned Token. The lookup below is by userId, so
-                // it only hits when the two are equal.
-                _acUserCache[acUser.Token] = acUser;
+                // it only hits when the two are equal. No user (not connected, or the call failed)
+                // leaves the id as the name.
+                if (acUser?.Token != null)
+                {
+                    _acUserCache[acUser.Token] = acUser;
+                }
                 _acUserCacheUpdateTime = DateTime.Now;
             }
 
@@ -217,6 +222,11 @@ namespace Dranetia.EvraVik.Server.SDKDriver
                 LogVerbose("Start Connection to ACS: {0}", getConnectionString());
 
 
+                // A reconnect logs the earlier wrapper out, so that it raises no more events.
+                if (_server != null)
+                {
+                    Disconnect();
+                }
                 _server = new APIWrapper();
 
 
@@ -280,11 +290,13 @@ namespace Dranetia.EvraVik.Server.SDKDriver
 
 
                     //update the users, so it can catch personel that have user id for the hosted SDK. or personel that have changed
+                    // The thread ends with its wrapper, so a reconnect does not add another.
+                    APIWrapper server = _server;
                     Thread personelupdater = new Thread(() =>
                     {
                         int iterator =0;
                         const int _updatecycletime = 3000;
-                        while (_connected)
+                        while (_connected && server == _server)
                         {
 
                             //Refresh the entire cache
@@ -366,8 +378,9 @@ namespace Dranetia.EvraVik.Server.SDKDriver
 
         /// <summary>
         /// Only output points that are the latch of a known access point (the mapping filled in
-        /// GetAccessControlPoints) are handled. The first state seen for a door only seeds
-        /// DoorStateCache. An event fires only when a later state differs from the cached one.
+        /// GetAccessControlPoints) are handled, for every access point on that latch. The first
+        /// state seen for a door only seeds DoorStateCache. An event fires only when a later state
+        /// differs from the cached one.
         /// </summary>
         private void AddedOrUpdatedState(State obj)
         {
@@ -376,25 +389,28 @@ namespace Dranetia.EvraVik.Server.SDKDriver
                 //If it's mapped
                 if (_accessPointOutputIDMapping.Any(x => x.Value == obj.ObjectToken))
                 {
-                    KeyValuePair<string, string> _mapping = _accessPointOutputIDMapping.FirstOrDefault(x => x.Value == obj.ObjectToken);
-                    if (DoorStateCache.ContainsKey(_mapping.Key) && DoorStateCache[_mapping.Key] != obj.ObjectState)
+                    // Both readers of a door set share its latch, and each gets the new state.
+                    foreach (KeyValuePair<string, string> _mapping in _accessPointOutputIDMapping.Where(x => x.Value == obj.ObjectToken).ToList())
                     {
-                        _commsChannel_DataEventNotifier(null, new EvraVikAccessAlarm
+                        if (DoorStateCache.ContainsKey(_mapping.Key) && DoorStateCache[_mapping.Key] != obj.ObjectState)
                         {
-                            AlarmId = "StateChange",
-                            AlarmState = AlarmState.Active,
-                            TimestampACSLocal = DateTime.Now,
-                            Description = $"Access Point with id: {_mapping.Value} state changed to: {obj.ObjectState}",
-                            AccessControlPointId = _mapping.Key,
-                            DataType = DranetiaDataType.Status,
-                            AlarmClass = new AlarmClass
+                            _commsChannel_DataEventNotifier(null, new EvraVikAccessAlarm
                             {
-                                AlarmTypeKey = "SystemEvent",
-                                AlarmTypeName = obj.ObjectState.ToString()
-                            }
-                        });
+                                AlarmId = "StateChange",
+                                AlarmState = AlarmState.Active,
+                                TimestampACSLocal = DateTime.Now,
+                                Description = $"Access Point with id: {_mapping.Value} state changed to: {obj.ObjectState}",
+                                AccessControlPointId = _mapping.Key,
+                                DataType = DranetiaDataType.Status,
+                                AlarmClass = new AlarmClass
+                                {
+                                    AlarmTypeKey = "SystemEvent",
+                                    AlarmTypeName = obj.ObjectState.ToString()
+                                }
+                            });
+                        }
+                        DoorStateCache[_mapping.Key] = obj.ObjectState;
                     }
-                    DoorStateCache[_mapping.Key] = obj.ObjectState;
                 }
             }
         }
@@ -925,7 +941,7 @@ namespace Dranetia.EvraVik.Server.SDKDriver
                                             AlarmId = "StateChange",
                                             AlarmState = AlarmState.Active,
                                             TimestampACSLocal = DateTime.Now,
-                                            Description = String.Format("{0} state changed to: {1}", device.Name, objectState.ObjectState),
+                                            Description = String.Format("{0} state changed to: {1}", device?.Name, objectState.ObjectState),
                                             AccessControlPointId = Door.AccessPoint_1,
                                             DataType = DranetiaDataType.Status,
                                             AlarmClass = new AlarmClass
@@ -1156,7 +1172,7 @@ namespace Dranetia.EvraVik.Server.SDKDriver
             public override string ToString()
             {
                 string message = string.Format("Description: {0}, AlarmType: {1}, TimeUTC: {2}, AlarmState: {3}",
-                    Description, AlarmClass?.AlarmTypeName.ToString(), TimeUTC.ToString("s"), AlarmState.ToString());
+                    Description, AlarmClass?.AlarmTypeName, TimeUTC.ToString("s"), AlarmState.ToString());
                 if (Parameters != null)
                 {
                     foreach (var param in Parameters.Keys)
