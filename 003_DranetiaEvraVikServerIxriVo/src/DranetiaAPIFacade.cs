@@ -55,9 +55,9 @@ namespace Dranetia.EvraVik.Server.IxriVo
         /// </summary>
         public void KeepAlive()
         {
-            try
+            while (StayConnected)
             {
-                while (StayConnected)
+                try
                 {
                     Thread.Sleep(5000);
                     if( connection == null)
@@ -69,22 +69,22 @@ namespace Dranetia.EvraVik.Server.IxriVo
                        Reconnect();
                     }
                 }
-
-            }
-            catch when (StayConnected)
-            {
-                // After any exception the loop reconnects and starts again, so the thread keeps
-                // running until StayConnected is cleared; the abort from Dispose is not caught.
-                Reconnect();
-                KeepAlive();
+                catch when (StayConnected)
+                {
+                    // After any exception the loop reconnects and goes on, so the thread keeps
+                    // running until StayConnected is cleared; the abort from Dispose is not caught.
+                    Reconnect();
+                }
             }
         }
         private void Reconnect()
         {
             _logger.LogDiagnostic("DranetiaAPIFacade.Reconnect -> Restarting Connection.", null);
             // Clearing the connection first is required, because InitConnection does nothing when
-            // a connection already exists.
+            // a connection already exists. The old session is ended with it.
+            connection?.Dispose();
             connection = null;
+            ConnectedOK = false;
             InitConnection(_server, _port, _user, _pass, _useSSL, _licenseKey);
             // The new session hears VX events as the first one did.
             if (connection != null)
@@ -113,6 +113,7 @@ namespace Dranetia.EvraVik.Server.IxriVo
                 }catch ( Exception e)
                 {
                     _logger.LogError("Exception: " + e?.ToString());
+                    return Results.Value.SYSTEM_ERROR;
                 }
                 // The log path must be set successfully before login. If it fails, the new
                 // connection is disposed and the failure code is returned.
