@@ -74,6 +74,14 @@ namespace Dranetia.EvraVik.Tests
 
                 service.End();
                 Assert.False(driver.IpcListening());
+
+                // Stopped while it retries, the service ends the start thread.
+                driver.WriteConfig("wrong password");
+                var retrying = new Service();
+                retrying.Begin();
+                retrying.End();
+                Assert.True(Driver.Eventually(() => !retrying._startThread.IsAlive));
+                Assert.False(driver.IpcListening());
             }
         }
 
@@ -149,6 +157,7 @@ namespace Dranetia.EvraVik.Tests
             {
                 driver.StandIn("card?reader=AP1&facility=10&card=12345");
                 Event granted = Driver.Eventually(() => driver.VxEvents("system/access_granted").FirstOrDefault());
+                Assert.Equal(driver.Connection + "#Info", granted.GeneratorDeviceId);
                 var properties = granted.Properties.ToDictionary(x => x.Key, x => x.Value);
                 Assert.Equal(driver.Connection + "#AP1", properties["access_point_id"]);
                 var data = JObject.Parse(properties["_data"]);

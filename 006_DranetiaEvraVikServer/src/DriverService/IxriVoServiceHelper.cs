@@ -292,10 +292,9 @@ public class IxriVoServiceHelper
                             break;
                     }
 
-                    // The DataType was checked above, so this branch always uses the alarm id and
-                    // never the "Info" suffix. The acknowledgement path therefore treats these ids
-                    // as real EvraVik alarms.
-                    var sourceID = String.Format("{0}#{1}", e.EventSourceName, (((EvraVikAccessAlarm)e).DataType == DranetiaDataType.Access_Alarm_Info) ? ((EvraVikAccessAlarm)e).AlarmId : "Info");
+                    // Status updates have no EvraVik alarm, so they carry the "Info" suffix and
+                    // their VideoXpert acknowledgements are never sent back to EvraVik.
+                    var sourceID = String.Format("{0}#{1}", e.EventSourceName, "Info");
                     List<KeyValuePair<string, string>> deviceNameProperty = new List<KeyValuePair<string, string>>();
                     if (!String.IsNullOrEmpty(((EvraVikAccessAlarm)e).AccessControlPointId))
                     {

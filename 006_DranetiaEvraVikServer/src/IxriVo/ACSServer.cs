@@ -59,6 +59,7 @@ namespace Dranetia.EvraVik.Server.IxriVo
                 // an alarm's State.
                 this.iconList.Add(new ACSIcon() { Id = "AlarmOn", State = ACSAlarmState.Set.ToString(), IconImage = ms1.ToArray() });
             }
+            alarmOn.Dispose();
 
             Image alarmOff = Image.FromFile((folder + @"Resources\alarmOFF.jpg").Replace('\\', Path.DirectorySeparatorChar));
             using (var ms2 = new MemoryStream())
@@ -66,6 +67,7 @@ namespace Dranetia.EvraVik.Server.IxriVo
                 alarmOff.Save(ms2, alarmOff.RawFormat);
                 this.iconList.Add(new ACSIcon() { Id = "AlarmOff", State = ACSAlarmState.Clear.ToString(), IconImage = ms2.ToArray() });
             }
+            alarmOff.Dispose();
 
             Image alarmAck = Image.FromFile((folder + @"Resources\alarmACK.jpg").Replace('\\', Path.DirectorySeparatorChar));
             using (var ms3 = new MemoryStream())
@@ -73,6 +75,7 @@ namespace Dranetia.EvraVik.Server.IxriVo
                 alarmAck.Save(ms3, alarmAck.RawFormat);
                 this.iconList.Add(new ACSIcon() { Id = "AlarmACK", State = ACSAlarmState.Acknowledged.ToString(), IconImage = ms3.ToArray() });
             }
+            alarmAck.Dispose();
         }
 
         /// <summary>
