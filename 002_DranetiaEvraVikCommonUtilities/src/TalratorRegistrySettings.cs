@@ -78,9 +78,11 @@ namespace Dranetia.EvraVik.Common.Utilities
                 if (rk == null) return defaultValue == null ? "" : defaultValue;
 
                 // A missing value throws a NullReferenceException here. It is caught, logged and
-                // defaultValue is returned, and rk stays open.
-                val = rk.GetValue(key).ToString();
-                rk.Close();
+                // defaultValue is returned; rk is closed either way.
+                using (rk)
+                {
+                    val = rk.GetValue(key).ToString();
+                }
                 return val;
             }
             catch (Exception e)
