@@ -13,8 +13,8 @@ namespace Siemens.EvraVik.API.Model.Identity
         public IEnumerable<AccessLevel> AccessLevels { get; set; }
 
         /// <summary>
-        /// Rel is kept on the GetAccessGroups template rather than on this object, so setting it
-        /// writes through to that template.
+        /// Rel is read from the GetAccessGroups template. Each read of a template builds a new
+        /// Link, so the setter changes only that copy and no other access group.
         /// </summary>
         public override string Rel
         {
@@ -31,8 +31,8 @@ namespace Siemens.EvraVik.API.Model.Identity
         }
 
         /// <summary>
-        /// Href is rebuilt from Token on every read. The setter changes the GetAccessGroup
-        /// template's Href, not this object.
+        /// Href is rebuilt from Token on every read. The setter changes only a new copy of the
+        /// GetAccessGroup template, neither this object nor any other access group.
         /// </summary>
         public override string Href
         {

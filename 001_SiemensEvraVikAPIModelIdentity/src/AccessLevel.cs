@@ -17,8 +17,8 @@ namespace Siemens.EvraVik.API.Model.Identity
         public IEnumerable<CardholderAccessRule> AccessRule { get; set; }
 
         /// <summary>
-        /// Rel is kept on the GetAccessLevels template rather than on this object, so assigning it
-        /// changes that template for every later read.
+        /// Rel is read from the GetAccessLevels template. Each read of a template builds a new
+        /// Link, so assigning it changes only that copy and no other access level.
         /// </summary>
         public override string Rel
         {
@@ -35,8 +35,8 @@ namespace Siemens.EvraVik.API.Model.Identity
         }
 
         /// <summary>
-        /// Href is rebuilt from Token on every read. The setter writes to the GetAccessLevel
-        /// template, not to this instance.
+        /// Href is rebuilt from Token on every read. The setter writes only to a new copy of the
+        /// GetAccessLevel template, neither to this instance nor to any other access level.
         /// </summary>
         public override string Href
         {
