@@ -199,6 +199,8 @@ namespace Dranetia.EvraVik.Tests
                 driver.StandIn("logoff?user=evravik");
                 Assert.True(Driver.Eventually(() => logins() == 2, 15));
                 Assert.True(Driver.Eventually(() => driver.Helper.GetConnection(driver.Connection).IsConnected()));
+                // As after Start, what is pushed before the new hub connection is made is lost.
+                Assert.True(Driver.Eventually(() => driver.EvraVik.HubConnections == 1));
                 Assert.NotNull(driver.RaiseAlarm(Door1));
             }
         }
