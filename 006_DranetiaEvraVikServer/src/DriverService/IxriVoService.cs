@@ -62,8 +62,10 @@ namespace Dranetia.EvraVik.Server.DriverService
         protected override void OnStop()
         {
             Logger.Debug("Stopping IxriVoService Service");
-            // Ends a start still retrying, so that it does not start everything again.
+            // Ends a start still retrying and waits for it, so that it neither starts everything
+            // again nor tears a failed attempt down while Stop below runs.
             _startThread?.Abort();
+            _startThread?.Join();
             _serviceProcess.Stop();
         }
 
